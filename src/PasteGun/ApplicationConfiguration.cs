@@ -3,7 +3,7 @@ internal static class ApplicationConfiguration
 	public static void Initialize()
 	{
 		Application.EnableVisualStyles();
-		Application.SetCompatibleTextRenderingDefault(defaultValue: false);
+		Application.SetCompatibleTextRenderingDefault(false);
 #if NET
 		Application.SetHighDpiMode(HighDpiMode.SystemAware);
 #endif
